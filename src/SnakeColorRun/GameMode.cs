@@ -1,0 +1,8 @@
+namespace SnakeColorRun
+{
+    public enum GameMode
+    {
+        Breaker,
+        Survivor,
+    }
+}

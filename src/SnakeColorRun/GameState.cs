@@ -1,0 +1,11 @@
+namespace SnakeColorRun
+{
+    public enum GameState
+    {
+        Normal,
+        Barrier,
+        PreTunel,
+        Tunnel,
+        PosTunnel,
+    }
+}

@@ -1,0 +1,10 @@
+namespace SnakeColorRun
+{
+    public enum ItemType
+    {
+        None,
+        Food,
+        Block,
+        Line,
+    }
+}
