@@ -5,6 +5,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using AppodealAds.Unity.Api;
 using GooglePlayGames;
 using PaperPlaneTools;
 using SnakeColorRun;
@@ -15,6 +16,7 @@ public static class Program
 {
     static int urlsShown;
     static SPShareUtility.Share shareShown;
+    static string boardShown;
 
     public static int Main(string[] args)
     {
@@ -48,7 +50,7 @@ public static class Program
         switch (parts[0])
         {
             case "tap":
-                var button = Scene.FindButton(arg);
+                var button = scene.FindButton(arg);
                 if (button == null) return "no button " + arg + " on screen";
                 Host.Tap(button.gameObject);
                 Host.Run(0.2f);
@@ -96,15 +98,17 @@ public static class Program
         var alert = Alert.Shown;
         if (alert != null)
             Console.WriteLine("alert: " + alert.Title + " - " + alert.Message + " [" + string.Join("] [", alert.Buttons) + "]");
-        Console.WriteLine("banner: " + (AppodealAds.Unity.Api.Appodeal.BannerShown ? "shown" : "hidden") + ", sound: " + (AudioListener.pause ? "muted" : "on"));
+        Console.WriteLine("banner: " + (Appodeal.BannerShown ? "shown" : "hidden") + ", ads shown: " + Appodeal.InterstitialsShown + " interstitial, "
+            + Appodeal.RewardedVideosShown + " rewarded video; sound: " + (AudioListener.pause ? "muted" : "on"));
         for (; urlsShown < Host.OpenedUrls.Count; urlsShown++) Console.WriteLine("opened: " + Host.OpenedUrls[urlsShown]);
         var share = SPShareUtility.LastShare;
         if (share != null && share != shareShown)
         {
             shareShown = share;
-            Console.WriteLine("shared on " + share.network + " with a " + share.imageWidth + "x" + share.imageHeight + " screenshot: " + share.text.Replace("\n", " / "));
+            string image = share.imageWidth > 0 ? " with a " + share.imageWidth + "x" + share.imageHeight + " screenshot" : " without a screenshot";
+            Console.WriteLine("shared on " + share.network + image + ": " + share.text.Replace("\n", " / "));
         }
         var board = PlayGamesPlatform.Instance.ShownLeaderboard;
-        if (board != null) Console.WriteLine("leaderboard shown: " + board);
+        if (board != boardShown) Console.WriteLine("leaderboard shown: " + (boardShown = board));
     }
 }

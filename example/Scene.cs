@@ -265,7 +265,7 @@ public sealed class Scene
         manager.snakeSound = Audio<SnakeRunningSound>(sound, "SnakeSound");
         manager.snakeSound.pitchBySpeedScale = 20;
         manager.gameOverSound = Audio<AudioSource>(sound, "GameOver");
-        manager.gameReviveSound = Audio<AudioSource>(sound, "Revive");
+        manager.gameReviveSound = Audio<AudioSource>(sound, "ReviveSound");
         return sound;
     }
 
@@ -298,6 +298,17 @@ public sealed class Scene
         return label;
     }
 
+    /// <summary>The mode's name with its best score and rank, redrawn each time the mode is shown.</summary>
+    static GameObject ModeIndicator(GameObject parent, string mode)
+    {
+        var indicator = Label(parent, mode + "Mode", mode).gameObject;
+        var best = Label(indicator, "BestScore", "");
+        var bestScore = best.gameObject.AddComponent<ScoreText>();
+        bestScore.showBestScore = true;
+        bestScore.rankText = Label(best.gameObject, "Rank", "");
+        return indicator;
+    }
+
     static void BuildUI(Scene s)
     {
         var canvas = new GameObject("Canvas");
@@ -321,19 +332,16 @@ public sealed class Scene
         var modes = Child(start, "GameMode").AddComponent<GameModeUI>();
         modes.gameModeIndicators = new[]
         {
-            new GameModeUI.GameModeText { mode = GameMode.Breaker, indicator = Label(modes.gameObject, "BreakerMode", "Breaker").gameObject },
-            new GameModeUI.GameModeText { mode = GameMode.Survivor, indicator = Label(modes.gameObject, "SurvivorMode", "Survivor").gameObject },
+            new GameModeUI.GameModeText { mode = GameMode.Breaker, indicator = ModeIndicator(modes.gameObject, "Breaker") },
+            new GameModeUI.GameModeText { mode = GameMode.Survivor, indicator = ModeIndicator(modes.gameObject, "Survivor") },
         };
         Button(modes.gameObject, "Mode", modes.SwitchNextMode);
-        var best = Label(start, "BestScore", "");
-        var bestScore = best.gameObject.AddComponent<ScoreText>();
-        bestScore.showBestScore = true;
-        bestScore.rankText = Label(best.gameObject, "Rank", "");
         Button(start, "Leaderboard", ui.ShowTopScores);
         Button(start, "Rate", ui.RateNow);
         Button(start, "Invite", () => ui.ShareNow("Ask"));
-        var noAds = s.noAdsOffer = Child(start, "NoAds");
-        Button(noAds, noAds.AddComponent<NoAdsPurchase>().Purchase);
+        var noAds = s.noAdsOffer = Child(start, "NoAdsOffer");
+        noAds.AddComponent<Animator>();
+        Button(noAds, "NoAds", noAds.AddComponent<NoAdsPurchase>().Purchase);
         s.premiumMark = Child(start, "Premium");
         s.premiumMark.AddComponent<Animator>();
         s.premiumMark.AddComponent<PremiumVersionUI>();
@@ -349,7 +357,7 @@ public sealed class Scene
 
         // play screen
         Label(play, "Score", "").gameObject.AddComponent<ScoreText>();
-        var revive = Child(play, "Revive").AddComponent<GameReviveUI>();
+        var revive = Child(play, "ReviveOffer").AddComponent<GameReviveUI>();
         revive.revivePanel = Child(revive.gameObject, "RevivePanel");
         revive.loadingIndicator = Label(revive.gameObject, "Loading", "Loading...").gameObject;
         Button(revive.revivePanel, "Revive", revive.OnRevive);
@@ -371,9 +379,10 @@ public sealed class Scene
     }
 
     /// <summary>The active button of that name, or null when none is on screen.</summary>
-    public static AnimatedButton FindButton(string name)
+    public AnimatedButton FindButton(string name)
     {
-        var go = GameObject.Find(name);
-        return go ? go.GetComponent<AnimatedButton>() : null;
+        foreach (var button in ui.GetComponentsInChildren<AnimatedButton>())
+            if (button.name == name) return button;
+        return null;
     }
 }

@@ -22,7 +22,7 @@ public abstract class GameTest : IDisposable
 
     protected void Tap(string button)
     {
-        var found = Scene.FindButton(button);
+        var found = scene.FindButton(button);
         Assert.True(found != null, button + " is not on screen");
         Host.Tap(found.gameObject);
         Host.Run(0.2f);

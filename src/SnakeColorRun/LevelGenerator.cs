@@ -107,7 +107,7 @@ namespace SnakeColorRun
                 switch (currentState)
                 {
                     case GameState.Normal:
-                        if (countDownToBoss < 0)
+                        if (countDownToBoss <= 0)
                         {
                             // we have boss, forget this run
                             state = GameState.PreTunel;
@@ -152,7 +152,7 @@ namespace SnakeColorRun
             }
 
             // check for speed up
-            if (Time.time - lastSpeedUpTime >= config.speedUpPeriod)
+            if (Time.time - lastSpeedUpTime >= config.itemDensityUpPeriod)
             {
                 itemDensity *= config.itemDensityMultiplier;
                 lastSpeedUpTime = Time.time;
