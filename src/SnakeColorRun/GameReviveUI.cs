@@ -81,7 +81,7 @@ namespace SnakeColorRun
 			}
 
 			remainingTime -= Time.deltaTime;
-			if(remainingTime < 0){
+			if(remainingTime <= 0){
 				remainingTime = 0;
 				revivePanel.SetActive(false);
 				GameManager.instance.OnGameReady();
