@@ -5,7 +5,9 @@ using GooglePlayGames;
 using PaperPlaneTools;
 using SnakeColorRun;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -392,5 +394,258 @@ public class JobTests : GameTest
         Host.PressKey(KeyCode.Escape);
         Alert.Press("Yes");
         Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
+    public void J19_AnimatedButtonsCountdownAndUrlOpener()
+    {
+        Start();
+        var play = scene.FindButton("Play");
+        var image = play.GetComponent<Image>();
+        var colors = play.GetComponent<ColorSwapper>();
+        play.SetInteractable(false);
+        Assert.Equal(colors.disabledColor, image.color);
+        Host.Tap(play.gameObject);
+        play.OnPointerDown(new PointerEventData { button = PointerEventData.InputButton.Right });
+        Host.Run(0.2f);
+        Assert.True(StartUI.activeSelf);
+        play.SetInteractable(true);
+        Assert.Equal(colors.enabledColor, image.color);
+        Host.Tap(play.gameObject);
+        Assert.Equal("Pressed", play.GetComponent<Animator>().state);
+        Host.Run(0.06f);
+        Assert.True(StartUI.activeSelf);
+        Host.Run(0.06f);
+        Assert.True(PlayUI.activeSelf);
+
+        var later = Scene.Child(scene.ui.gameObject, "Later");
+        var laterImage = later.AddComponent<Image>();
+        var sprites = later.AddComponent<SpriteSwapper>();
+        sprites.disabledSprite = new Sprite();
+        var button = later.AddComponent<AnimatedButton>();
+        button.interactable = false;
+        button.activeDelay = 1;
+        var countDown = later.AddComponent<CountDown>();
+        countDown.counterText = later.AddComponent<Text>();
+        countDown.timer = 2;
+        countDown.autoStart = true;
+        var opener = later.AddComponent<UrlOpener>();
+        opener.url = "https://example.org/more";
+        opener.actionDelay = 0.5f;
+        Host.Frame();
+        Assert.Same(sprites.disabledSprite, laterImage.sprite);
+        Assert.Equal("2", countDown.counterText.text);
+        opener.Open();
+        Host.Run(0.4f);
+        Assert.Empty(Host.OpenedUrls);
+        Host.Run(0.2f);
+        Assert.Equal(new[] { opener.url }, Host.OpenedUrls);
+        Host.Run(0.5f);
+        Assert.True(button.interactable);
+        Assert.Null(laterImage.sprite);
+        Assert.Equal("1", countDown.counterText.text);
+        Host.Run(1);
+        Assert.Equal("GO", countDown.counterText.text);
+    }
+
+    static T Random<T>(float min, float max) where T : RandomRange
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<AudioSource>();
+        var random = go.AddComponent<T>();
+        random.minValue = min;
+        random.maxValue = max;
+        return random;
+    }
+
+    [Fact]
+    public void J20_RandomComponentsSetTheirValueOnStart()
+    {
+        Start();
+        var gone = Random<RandomActive>(0, 0.4f);
+        var kept = Random<RandomActive>(0.6f, 1);
+        var spin = Random<RandomAngularVelocity>(10, 20);
+        var force = Random<RandomForce>(2, 2);
+        force.minAngle = force.maxAngle = 90;
+        force.forceMode = ForceMode2D.Impulse;
+        var bits = Random<RandomInstances>(2.3f, 2.3f);
+        bits.prefab = Host.Prefab("Bit");
+        var offsetX = Random<RandomOffsetX>(1, 1);
+        var offsetY = Random<RandomOffsetY>(-1, -1);
+        var pitch = Random<RandomPitch>(1.5f, 1.5f);
+        var rotation = Random<RandomRotation>(90, 90);
+        var scale = Random<RandomScale>(2, 2);
+        var torque = Random<RandomTorque>(50, 50);
+        var velocity = Random<RandomVelocity>(3, 3);
+        var swing = velocity.gameObject.AddComponent<RandomSwing>();
+        swing.minForce = swing.maxForce = 1;
+        var color = offsetX.gameObject.AddComponent<RandomColor>();
+        color.spriteRenderer = offsetX.gameObject.AddComponent<SpriteRenderer>();
+        color.altColors = new[] { new Color(1, 0, 0), new Color(0, 0, 1) };
+        var sprite = offsetY.gameObject.AddComponent<RandomSprite>();
+        sprite.spriteRenderer = offsetY.gameObject.AddComponent<SpriteRenderer>();
+        sprite.altSprites = new[] { new Sprite() };
+        Host.Frame();
+
+        Assert.False(gone);
+        Assert.True(kept);
+        Assert.InRange(spin.GetComponent<Rigidbody2D>().angularVelocity, 10, 20);
+        Assert.Equal(2, force.GetComponent<Rigidbody2D>().velocity.y, 3);
+        Assert.Equal(3, CountActive("Bit(Clone)"));
+        Assert.Equal(1, offsetX.transform.position.x, 3);
+        Assert.Equal(-1, offsetY.transform.position.y, 3);
+        Assert.Equal(1.5f, pitch.GetComponent<AudioSource>().pitch, 3);
+        Assert.Equal(1, (rotation.transform.rotation * new Vector3(1, 0, 0)).y, 3);
+        Assert.Equal(2, scale.transform.localScale.z, 3);
+        Assert.True(torque.GetComponent<Rigidbody2D>().angularVelocity > 0);
+        Assert.Equal(4, velocity.GetComponent<Rigidbody2D>().velocity.x, 3);
+        Assert.Contains(color.spriteRenderer.color, color.altColors);
+        Assert.Same(sprite.altSprites[0], sprite.spriteRenderer.sprite);
+    }
+
+    /// <summary>Counts the active objects of that name, setting each aside (inactive) as it is counted.</summary>
+    static int CountActive(string name)
+    {
+        int count = 0;
+        for (GameObject go; (go = GameObject.Find(name)) != null; count++) go.SetActive(false);
+        return count;
+    }
+
+    [Fact]
+    public void J20_LifetimeHelpersActivateAndDestroyOnTime()
+    {
+        Start();
+        var target = new GameObject("Target");
+        target.SetActive(false);
+        var active = new GameObject("AutoActive").AddComponent<AutoActive>();
+        active.target = target;
+        active.activeDelay = 0.5f;
+        var autoDestroy = new GameObject("AutoDestroy").AddComponent<AutoDestroy>();
+        autoDestroy.destroyDelay = 0.5f;
+        var destroyer = new GameObject("Destroyer").AddComponent<GameObjectDestroyer>();
+        destroyer.destroyDelay = 0.5f;
+        bool destroyed = false;
+        destroyer.onDestroy = () => destroyed = true;
+        destroyer.Destroy();
+        var particles = Object.Instantiate(scene.theme.snakeNodePrefab.GetComponent<SnakeNode>().destroyEffect).GetComponent<ColorParticles>();
+        particles.SetColor(new Color(0, 1, 0));
+        Assert.Equal(new Color(0, 1, 0), particles.particleSystems[0].main.startColor);
+
+        Host.Run(0.4f);
+        Assert.False(target.activeSelf);
+        Assert.True(autoDestroy && destroyer && particles && !destroyed);
+        Host.Run(0.2f);
+        Assert.True(target.activeSelf);
+        Assert.False(autoDestroy || destroyer);
+        Assert.True(destroyed);
+        Host.Run(0.5f);
+        Assert.False(particles);
+    }
+
+    static Rigidbody2D Body(string name, Vector3 at, bool trigger = false)
+    {
+        var go = new GameObject(name);
+        go.transform.position = at;
+        go.AddComponent<CircleCollider2D>().isTrigger = trigger;
+        return go.AddComponent<Rigidbody2D>();
+    }
+
+    [Fact]
+    public void J20_ContactHelpersActOnTriggersAndCollisions()
+    {
+        StartEmpty();
+        var onTrigger = Body("OnTrigger", new Vector3(10, 0), true).gameObject.AddComponent<ItemDestroyOnTrigger>();
+        onTrigger.destroyDelay = 0.1f;
+        var target = new GameObject("Target");
+        target.SetActive(false);
+        onTrigger.gameObject.AddComponent<ActiveOnTrigger>().target = target;
+        var onCollision = Body("OnCollision", new Vector3(20, 0)).gameObject.AddComponent<ItemDestroyOnCollision>();
+        var mover = Body("Mover", new Vector3(30, 0)).gameObject.AddComponent<RandomMoveOnCollision>();
+        mover.minX = mover.maxX = 40;
+        var bounce = Body("Bounce", new Vector3(2.4f, 5)).gameObject.AddComponent<EdgeBounce>();
+        bounce.GetComponent<Rigidbody2D>().velocity = new Vector2(5, 0);
+        var ball = Body("Ball", new Vector3(10, 3));
+        Host.Frame();
+
+        ball.position = new Vector2(10, 0.5f);
+        Host.Frame();
+        Assert.True(target.activeSelf && onTrigger);
+        Host.Run(0.1f);
+        Assert.False(onTrigger);
+        ball.position = new Vector2(20, 0.5f);
+        Host.Frame();
+        Assert.False(onCollision);
+        ball.position = new Vector2(30, 0.5f);
+        Host.Run(0.04f);
+        Assert.Equal(40, ball.position.x, 3);
+        Assert.True(bounce.transform.position.x <= 2.5f);
+        Assert.Equal(-5, bounce.GetComponent<Rigidbody2D>().velocity.x, 3);
+
+        Tap("Play");
+        Body("Wall", HeadAt + new Vector3(0, 2), true).gameObject.AddComponent<SnakeNodeDestroyer>();
+        while (Nodes == 4) Host.Frame();
+        Assert.True(Playing(Sound.blockFailedSound));
+        Assert.NotNull(GameObject.Find("NodeEffect(Clone)"));
+    }
+
+    [Fact]
+    public void J20_SoundHelpersPlayTheirSounds()
+    {
+        Start();
+        var player = new GameObject("Player").AddComponent<SoundPlayer>();
+        player.soundType = SoundPlayer.SoundType.BlockSuccess;
+        player.startDelay = 0.1f;
+        Host.Frame();
+        Assert.False(Playing(Sound.blockSuccessSound));
+        Host.Run(0.1f);
+        Assert.True(Playing(Sound.blockSuccessSound));
+
+        var food = Sound.foodCollectSound;
+        food.Play();
+        var source = food.GetComponent<AudioSource>();
+        Assert.Contains(source.clip, food.altClips);
+        Assert.InRange(source.pitch, food.minPitch, food.maxPitch);
+        Assert.True(source.isPlaying);
+    }
+
+    [Fact]
+    public void J21_BackgroundsScrollAsTheirCommentsSay()
+    {
+        StartEmpty();
+        Tap("Play");
+        Host.Run(2.3f);
+        float t = Time.time;
+        Assert.Equal(Mathf.Repeat(t * 0.5f, 10), GameObject.Find("Background(Clone)").transform.position.y, 3);
+        var stars = GameObject.Find("Stars").GetComponent<Renderer>().sharedMaterial;
+        Assert.Equal(Mathf.Repeat(t * 0.1f, 1), stars.GetTextureOffset("_MainTex").y, 3);
+        var strip = GameObject.Find("Strip");
+        Assert.Equal(Mathf.Floor(Mathf.Repeat(t, 8) / 2) / 4, strip.GetComponent<Renderer>().sharedMaterial.GetTextureOffset("_MainTex").x, 3);
+        Assert.Equal(-Mathf.Repeat(t, 2), strip.transform.position.z, 3);
+
+        scene.game.ClearGame();
+        Host.Frame();
+        Assert.Equal(0, stars.GetTextureOffset("_MainTex").y, 3);
+    }
+
+    [Fact]
+    public void J22_FirstThemeIsCurrentWithItsSoundsPrefabsAndColoursAndNamesFillIn()
+    {
+        Start();
+        var theme = scene.game.themeManager.CurrentTheme;
+        Assert.Same(scene.theme, theme);
+        Assert.Equal("GameSound(Clone)", Sound.name);
+        Assert.Equal(theme.blockColors[1].color, theme.GetColor("Green"));
+        Assert.Equal(Color.white, theme.GetColor("Rainbow"));
+        Assert.Equal("Line", theme.ItemPrefab(ItemType.Line).name);
+        Assert.Equal("Tunnel", theme.GetStateSetting(GameMode.Survivor, GameState.Tunnel).prefab.name);
+
+        scene.config.UpdateSettingNames();
+        theme.UpdateSettingNames();
+        Assert.Equal("PreTunel", scene.config.stateSettings[2].stateName);
+        Assert.Equal("Line", scene.config.stateSettings[1].itemWeights[1].itemName);
+        Assert.Equal("Survivor", theme.modeSetting[1].gameMode);
+        Assert.Equal("Tunnel", theme.modeSetting[1].stateSetting[0].stateName);
+        Assert.Equal("Block", theme.itemSetting[1].itemName);
     }
 }
