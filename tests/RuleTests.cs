@@ -143,6 +143,20 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void WithAdsRemovedReviveIsFreeAndNoVideoPlays()
+    {
+        StartEmpty();
+        Host.Frame();
+        StandInStore.Pay("com.calvinia.snakecolorrun.noads");
+        Alert.Press("Dismiss");
+        Tap("Play");
+        DieAndRevive();
+        Assert.True(scene.snake.IsAlive);
+        Assert.Equal(0, Appodeal.RewardedVideosShown);
+        Assert.False(scene.game.adsManager.InterstitialAvailable);
+    }
+
+    [Fact]
     public void InterstitialWaitsItsReloadTimeAndLongerAfterARewardedVideo()
     {
         Start();
