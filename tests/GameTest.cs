@@ -71,12 +71,18 @@ public abstract class GameTest : IDisposable
         return item;
     }
 
+    /// <summary>Runs frames until the condition holds, for 20 s of game time at most.</summary>
+    protected static void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 1000 && !condition(); i++) Host.Frame();
+        Assert.True(condition(), "not reached in 20 s");
+    }
+
     /// <summary>An unbreakable line in the path takes every node.</summary>
     protected void Die()
     {
         Place(ItemType.Line, 2, "Red");
-        for (int i = 0; i < 500 && scene.snake.IsAlive; i++) Host.Frame();
-        Assert.False(scene.snake.IsAlive);
+        Until(() => !scene.snake.IsAlive);
         Host.Frame();
     }
 

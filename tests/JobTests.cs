@@ -158,7 +158,7 @@ public class JobTests : GameTest
         Tap("Play");
         string head = scene.snake.Head.tag;
         var block = Place(ItemType.Block, 3, head);
-        while (block) Host.Frame();
+        Until(() => !block);
         Assert.Equal("1", Text(PlayUI, "Score"));
         Assert.Equal(4, Nodes);
         Assert.Equal(head, scene.snake.Tail.tag);
@@ -166,7 +166,7 @@ public class JobTests : GameTest
         Assert.True(Playing(Sound.blockSuccessSound));
 
         block = Place(ItemType.Block, 3, Scene.ColorTags.First(t => t != scene.snake.Head.tag));
-        while (Nodes == 4) Host.Frame();
+        Until(() => Nodes != 4);
         Assert.Equal(3, Nodes);
         Assert.True(block);
         Assert.True(Playing(Sound.blockFailedSound));
@@ -176,7 +176,7 @@ public class JobTests : GameTest
         Host.Run(1);
         scene.gesture.Drag(new Vector3(0, 0, 0));
         var line = Place(ItemType.Line, 3, scene.snake.Head.tag);
-        while (Nodes == 3) Host.Frame();
+        Until(() => Nodes != 3);
         Assert.Equal(2, Nodes);
         Assert.True(line);
     }
@@ -222,14 +222,14 @@ public class JobTests : GameTest
         StartEmpty();
         Tap("Play");
         var line = Place(ItemType.Line, 2, "Red");
-        while (scene.snake.IsAlive) Host.Frame();
+        Until(() => !scene.snake.IsAlive);
         Host.Frame();
         Assert.True(GameObject.Find("RevivePanel"));
         Assert.Equal("5", Text(PlayUI, "Counter"));
         float cameraY = scene.camera.transform.position.y;
 
         Host.Tap(scene.FindButton("Revive").gameObject);
-        while (!scene.snake.IsAlive) Host.Frame();
+        Until(() => scene.snake.IsAlive);
         Assert.Equal(1, Appodeal.RewardedVideosShown);
         Assert.Equal(1, Nodes);
         Assert.Equal("Rainbow", scene.snake.Head.tag);
@@ -271,6 +271,7 @@ public class JobTests : GameTest
             Host.Run(5.5f);
         }
         Assert.StartsWith("Rate", Alert.Shown.Title);
+        Assert.False(GameObject.Find("NewBest"));
         Assert.True(Time.time > scene.game.adsManager.interstitialReloadTime);
         Tap("Play");
         Assert.Equal(1, Appodeal.InterstitialsShown);
@@ -406,11 +407,13 @@ public class JobTests : GameTest
         play.SetInteractable(false);
         Assert.Equal(colors.disabledColor, image.color);
         Host.Tap(play.gameObject);
-        play.OnPointerDown(new PointerEventData { button = PointerEventData.InputButton.Right });
         Host.Run(0.2f);
         Assert.True(StartUI.activeSelf);
         play.SetInteractable(true);
         Assert.Equal(colors.enabledColor, image.color);
+        play.OnPointerDown(new PointerEventData { button = PointerEventData.InputButton.Right });
+        Host.Run(0.2f);
+        Assert.True(StartUI.activeSelf);
         Host.Tap(play.gameObject);
         Assert.Equal("Pressed", play.GetComponent<Animator>().state);
         Host.Run(0.06f);
@@ -584,7 +587,7 @@ public class JobTests : GameTest
 
         Tap("Play");
         Body("Wall", HeadAt + new Vector3(0, 2), true).gameObject.AddComponent<SnakeNodeDestroyer>();
-        while (Nodes == 4) Host.Frame();
+        Until(() => Nodes != 4);
         Assert.True(Playing(Sound.blockFailedSound));
         Assert.NotNull(GameObject.Find("NodeEffect(Clone)"));
     }

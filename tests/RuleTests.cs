@@ -21,7 +21,7 @@ public class RuleTests : GameTest
         var config = ScriptableObject.CreateInstance<GamePlayConfig>();
         config.stateSettings = new[]
         {
-            new GamePlayConfig.StateSetting { state = GameState.Normal, itemWeights = new[] { Weight(ItemType.Food, 0), Weight(ItemType.Block, 2), Weight(ItemType.Line, 0) } },
+            new GamePlayConfig.StateSetting { state = GameState.Normal, itemWeights = new[] { Weight(ItemType.Food, 0), Weight(ItemType.Line, 0), Weight(ItemType.Block, 2), Weight(ItemType.Food, 0) } },
             new GamePlayConfig.StateSetting { state = GameState.Barrier, itemWeights = new GamePlayConfig.ItemWeight[0] },
         };
         config.SwitchState(GameState.Normal);
@@ -38,7 +38,7 @@ public class RuleTests : GameTest
         Tap("Play");
         var level = (ProbeLevel)Level;
         var states = new System.Collections.Generic.List<GameState> { level.State };
-        while (states.Count < 6)
+        for (int i = 0; i < 3000 && states.Count < 6; i++)
         {
             Host.Frame();
             if (level.State != states[states.Count - 1]) states.Add(level.State);
@@ -53,14 +53,14 @@ public class RuleTests : GameTest
         Tap("Play");
         scene.snake.Head.colorSprite.SetColor("Rainbow");
         var block = Place(ItemType.Block, 3, "Orange");
-        while (block) Host.Frame();
+        Until(() => !block);
         Assert.NotNull(GameObject.Find("RainbowEffect(Clone)"));
         Assert.Null(GameObject.Find("BlockEffect(Clone)"));
         Assert.Equal("Orange", scene.snake.Tail.tag);
 
         string head = scene.snake.Head.tag;
         block = Place(ItemType.Block, 3, head);
-        while (block) Host.Frame();
+        Until(() => !block);
         var effect = GameObject.Find("BlockEffect(Clone)").GetComponent<ColorParticles>();
         Assert.Equal(scene.theme.GetColor(head), effect.particleSystems[0].main.startColor);
     }
