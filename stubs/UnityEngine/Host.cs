@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
 
         internal struct Pending
         {
@@ -35,9 +35,9 @@ namespace UnityEngine
         internal static System.Random random = new System.Random(0);
         internal static float time;
 
-        public static int FrameCount { get; private set; }
-        public static string DataPath { get; private set; } = Path.GetTempPath();
-        public static RuntimePlatform Platform { get; private set; } = RuntimePlatform.Android;
+        internal static int FrameCount { get; private set; }
+        internal static string DataPath { get; private set; } = Path.GetTempPath();
+        internal static RuntimePlatform Platform { get; private set; } = RuntimePlatform.Android;
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool QuitRequested { get; internal set; }
 

@@ -38,9 +38,7 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics2D
@@ -93,8 +91,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    SendTo(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, rigidbody = b.GetComponent<Rigidbody2D>() });
-                    SendTo(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, rigidbody = a.GetComponent<Rigidbody2D>() });
+                    SendTo(a.gameObject, "OnCollisionEnter2D", new Collision2D { rigidbody = b.GetComponent<Rigidbody2D>() });
+                    SendTo(b.gameObject, "OnCollisionEnter2D", new Collision2D { rigidbody = a.GetComponent<Rigidbody2D>() });
                 }
             }
         }
