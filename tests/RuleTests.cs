@@ -195,6 +195,25 @@ public class RuleTests : GameTest
         Assert.Equal("Your payment has been declined.", Alert.Shown.Message);
         Assert.False(completed);
         Assert.True(Appodeal.BannerShown);
+
+        var store = new StoreAnswers();
+        UnityPurchasing.Initialize(store, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()).AddProduct("other", ProductType.Consumable));
+        Host.Frame();
+        var product = store.controller.products.WithID("other");
+        scene.game.iapManager.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
+        Assert.Equal("Purchase has been cancelled.", Alert.Shown.Message);
+        scene.game.iapManager.OnPurchaseFailed(product, PurchaseFailureReason.Unknown);
+        Assert.Equal("Unknown error. Please check back later", Alert.Shown.Message);
+    }
+
+    /// <summary>Takes the store's controller, to hand its products to the game.</summary>
+    sealed class StoreAnswers : IStoreListener
+    {
+        public IStoreController controller;
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions) { this.controller = controller; }
+        public void OnInitializeFailed(InitializationFailureReason error) { }
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) { return PurchaseProcessingResult.Pending; }
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) { }
     }
 
     [Fact]
