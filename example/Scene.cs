@@ -142,8 +142,9 @@ public sealed class Scene
     static GameObject Background()
     {
         var bg = Host.Prefab("Background");
-        bg.AddComponent<BackgroundScroller>().scrollSpeed = 0.5f;
-        bg.GetComponent<BackgroundScroller>().tileSizeZ = 10;
+        var scroller = bg.AddComponent<BackgroundScroller>();
+        scroller.scrollSpeed = 0.5f;
+        scroller.tileSizeZ = 10;
         var stars = Child(bg, "Stars");
         stars.AddComponent<SpriteRenderer>().sharedMaterial = new Material();
         stars.AddComponent<OffsetScroller>().scrollSpeed = 0.1f;
@@ -188,8 +189,9 @@ public sealed class Scene
     {
         var food = Host.Prefab("Food");
         food.AddComponent<ColorFood>().colorSprite = Sprite(food);
-        food.AddComponent<CircleCollider2D>().isTrigger = true;
-        food.GetComponent<CircleCollider2D>().radius = 0.3f;
+        var collider = food.AddComponent<CircleCollider2D>();
+        collider.isTrigger = true;
+        collider.radius = 0.3f;
         food.AddComponent<ItemAutoDestroy>().itemHeight = 1;
         return food;
     }
