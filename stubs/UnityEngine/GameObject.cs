@@ -176,6 +176,9 @@ namespace UnityEngine
     {
         internal bool awoken, enabledNow, started;
 
+        /// <summary>Enabled and in the active scene: it gets messages.</summary>
+        internal bool Live { get { return enabledNow && isActiveAndEnabled; } }
+
         public void Invoke(string methodName, float time)
         {
             Host.invokes.Add(new Host.Pending { owner = this, method = methodName, due = Time.time + time });

@@ -117,7 +117,7 @@ namespace UnityEngine
             time += FrameTime;
             foreach (var b in behaviours.ToArray())
             {
-                if (!b.started && b.enabledNow && b.isActiveAndEnabled)
+                if (!b.started && b.Live)
                 {
                     b.started = true;
                     Send(b, "Start");
@@ -180,7 +180,7 @@ namespace UnityEngine
         public static void Pause(bool paused)
         {
             foreach (var b in behaviours.ToArray())
-                if (b.enabledNow && b.isActiveAndEnabled) Send(b, "OnApplicationPause", paused);
+                if (b.Live) Send(b, "OnApplicationPause", paused);
         }
 
         public static void Later(Action action, int frames = 1)
@@ -191,7 +191,7 @@ namespace UnityEngine
         static void SendAll(string message)
         {
             foreach (var b in behaviours.ToArray())
-                if (b.started && b.enabledNow && b.isActiveAndEnabled) Send(b, message);
+                if (b.started && b.Live) Send(b, message);
         }
 
         internal static void Send(Component target, string message, params object[] args)

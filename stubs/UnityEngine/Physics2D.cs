@@ -49,13 +49,17 @@ namespace UnityEngine
         {
             var bodies = new List<Rigidbody2D>();
             var colliders = new List<CircleCollider2D>();
+            var withBody = new HashSet<CircleCollider2D>();
             foreach (var go in Host.objects)
             {
                 if (!go.InScene || !go.activeInHierarchy) continue;
+                var body = go.GetComponent<Rigidbody2D>();
+                if (body != null) bodies.Add(body);
                 foreach (var c in go.components)
                 {
-                    if (c is Rigidbody2D rb) bodies.Add(rb);
-                    else if (c is CircleCollider2D cc) colliders.Add(cc);
+                    if (!(c is CircleCollider2D cc)) continue;
+                    colliders.Add(cc);
+                    if (body != null) withBody.Add(cc);
                 }
             }
             foreach (var rb in bodies)
@@ -73,7 +77,7 @@ namespace UnityEngine
                 {
                     var a = colliders[i];
                     var b = colliders[j];
-                    if (!a.GetComponent<Rigidbody2D>() && !b.GetComponent<Rigidbody2D>()) continue;
+                    if (!withBody.Contains(a) && !withBody.Contains(b)) continue;
                     if (Vector2.Distance(a.transform.position, b.transform.position) >= a.WorldRadius + b.WorldRadius) continue;
                     now.Add((a, b));
                     if (!contacts.Contains((a, b))) entered.Add((a, b));
@@ -100,7 +104,7 @@ namespace UnityEngine
         static void SendTo(GameObject go, string message, object argument)
         {
             foreach (var c in go.components.ToArray())
-                if (c is MonoBehaviour b && b.enabledNow && b.isActiveAndEnabled) Host.Send(b, message, argument);
+                if (c is MonoBehaviour b && b.Live) Host.Send(b, message, argument);
         }
     }
 }
