@@ -311,6 +311,15 @@ public class JobTests : GameTest
         Tap("Play");
         Assert.Equal(0, Appodeal.InterstitialsShown);
         Assert.True(Appodeal.BannerShown);
+
+        Appodeal.VideosClosedEarly = true;
+        Tap("Play");
+        Host.Run(GameObject.Find("ReviveOffer").GetComponent<GameReviveUI>().reviveCoolingTime);
+        Die();
+        Tap("Revive");
+        Assert.Equal(2, Appodeal.RewardedVideosShown);
+        Assert.False(scene.snake.IsAlive);
+        Assert.True(OverUI.activeSelf);
     }
 
     [Fact]

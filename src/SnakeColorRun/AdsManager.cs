@@ -16,6 +16,7 @@ namespace SnakeColorRun
 
         private UnityAction videoRewardCallback;
         private UnityAction interstitialRewardCallback;
+        private bool videoRewardFinished;
 
         // video ads period
         public float interstitialReloadTime = 10f;
@@ -115,11 +116,12 @@ namespace SnakeColorRun
         }
 
         /// <summary>
-        /// Stores the callback to run when the app resumes after the video.
+        /// Stores the callback to run when the app resumes after the video has finished.
         /// </summary>
         public bool ShowRewardedVideo(UnityAction rewardCallback)
         {
             videoRewardCallback = rewardCallback;
+            videoRewardFinished = false;
 
             if (videoRewardResetInterstitialReloadTime)
             {
@@ -158,11 +160,12 @@ namespace SnakeColorRun
         }
 
         /// <summary>
-        /// Clears the callback after the call so a later resume does not reward twice.
+        /// Runs only for a finished video; clears the callback after the call so a later resume
+        /// does not reward twice.
         /// </summary>
         void VideoRewardCallback()
         {
-            if (videoRewardCallback != null)
+            if (videoRewardCallback != null && videoRewardFinished)
             {
                 Debug.Log("VideoRewardCallback: " + videoRewardCallback.ToString());
                 videoRewardCallback.Invoke();
@@ -195,6 +198,7 @@ namespace SnakeColorRun
         public void onRewardedVideoFinished(int amount, string name)
         {
             Debug.Log("RewardedVideo: " + amount + " " + name);
+            videoRewardFinished = true;
         }
 
         /// <summary>

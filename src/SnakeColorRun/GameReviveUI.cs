@@ -108,6 +108,15 @@ namespace SnakeColorRun
 			}
 		}
 
+		void OnApplicationPause(bool isPause)
+		{
+			// Back from a video that gave no revive: Update calls OnGameReady on a later frame.
+			if(!isPause && loadingIndicator.activeSelf){
+				loadingIndicator.SetActive(false);
+				remainingTime = 0.1f;
+			}
+		}
+
 		public void OnRewarded()
 		{
 			Debug.Log("Game Revived");

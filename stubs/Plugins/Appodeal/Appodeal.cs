@@ -1,6 +1,6 @@
 // Stand-in for the Appodeal ads SDK: no ad network here. The ad types given to initialize count as loaded;
-// showing a loaded ad calls the listener's Shown, pauses the app, then Finished (rewarded video) and Closed,
-// and resumes it. The banner's state is kept for the host.
+// showing a loaded ad calls the listener's Shown, pauses the app, then Finished (rewarded video, unless the
+// user closes it early) and Closed, and resumes it. The banner's state is kept for the host.
 using UnityEngine;
 using AppodealAds.Unity.Common;
 
@@ -23,6 +23,9 @@ namespace AppodealAds.Unity.Api
         /// <summary>Host side: ads of each type shown so far, interstitial and rewarded video.</summary>
         public static int InterstitialsShown { get; private set; }
         public static int RewardedVideosShown { get; private set; }
+
+        /// <summary>Host side: the user closes rewarded videos before they finish.</summary>
+        public static bool VideosClosedEarly { get; set; }
 
         /// <summary>No location is asked for here, so there is no check to turn off.</summary>
         public static void disableLocationPermissionCheck() { }
@@ -61,7 +64,7 @@ namespace AppodealAds.Unity.Api
                 Host.Pause(true);
                 if (rewardedVideoListener != null)
                 {
-                    rewardedVideoListener.onRewardedVideoFinished(1, "revive");
+                    if (!VideosClosedEarly) rewardedVideoListener.onRewardedVideoFinished(1, "revive");
                     rewardedVideoListener.onRewardedVideoClosed();
                 }
             }
