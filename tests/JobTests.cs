@@ -293,6 +293,17 @@ public class JobTests : GameTest
         Assert.Equal("999+", Text(StartUI, "Rank"));
         Tap("Leaderboard");
         Assert.Equal("survivor_board", PlayGamesPlatform.Instance.ShownLeaderboard);
+
+        SaveBothModes();
+        var saved = new PlayerScores();
+        saved.Load();
+        saved[GameMode.Survivor].bestScore = 30;
+        saved.Save();
+        WriteBoards("{\"breaker_board\":{\"local\":7}}");
+        Start();
+        Tap("Mode");
+        Assert.Equal("0:30", Text(StartUI, "BestScore"));
+        Assert.Equal("N/A", Text(StartUI, "Rank"));
     }
 
     [Fact]

@@ -82,7 +82,8 @@ namespace SnakeColorRun
             {
                 // Find leaderBoardId
                 var setting = GetLeaderboard(score.mode);
-                LoadScore(setting, score);
+                if (setting != null)
+                    LoadScore(setting, score);
             }
         }
 
@@ -95,6 +96,10 @@ namespace SnakeColorRun
                 LeaderboardCollection.Public,
                 LeaderboardTimeSpan.AllTime, data =>
                 {
+                    // No score of the player's on the board, or a failed load
+                    if (data.PlayerScore == null)
+                        return;
+
                     score.bestScore = setting.GetScore(data.PlayerScore.value);
                     score.currentRank = data.PlayerScore.rank;
                     scores.Save();
@@ -138,7 +143,8 @@ namespace SnakeColorRun
         public void ShowLeaderboard(GameMode gameMode)
         {
             var leaderboardSetting = GetLeaderboard(gameMode);
-            PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardSetting.ID);
+            if (leaderboardSetting != null)
+                PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardSetting.ID);
         }
 
         public void AddListener(UnityAction listener)

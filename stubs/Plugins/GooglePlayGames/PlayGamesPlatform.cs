@@ -1,7 +1,7 @@
 // Stand-in for the Play Games plug-in and its server: a local player who signs in on a later frame, and
 // leaderboards kept in a file under Application.persistentDataPath, as the server would keep them. ReportScore
-// keeps the player's best per board; LoadScores answers the player's score and rank (0 when the board has
-// none of the player's); ShowLeaderboardUI records the board shown for the host.
+// keeps the player's best per board; LoadScores answers the player's score and rank (no score when the board
+// has none of the player's); ShowLeaderboardUI records the board shown for the host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,13 +59,12 @@ namespace GooglePlayGames
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
-            var result = new Score();
+            var data = new LeaderboardScoreData();
             if (LoadBoards().TryGetValue(leaderboardId, out var scores) && scores.TryGetValue(LocalPlayerId, out var mine))
             {
-                result.value = mine;
-                result.rank = 1 + scores.Values.Count(s => s > mine);
+                data.PlayerScore = new Score { value = mine, rank = 1 + scores.Values.Count(s => s > mine) };
             }
-            callback(new LeaderboardScoreData { PlayerScore = result });
+            callback(data);
         }
 
         public void ShowLeaderboardUI(string leaderboardId)
