@@ -298,9 +298,11 @@ public class JobTests : GameTest
         var saved = new PlayerScores();
         saved.Load();
         saved[GameMode.Survivor].bestScore = 30;
+        saved[GameMode.Breaker].bestScore = 9;
         saved.Save();
         WriteBoards("{\"breaker_board\":{\"local\":7}}");
         Start();
+        Assert.Equal("9", Text(StartUI, "BestScore"));
         Tap("Mode");
         Assert.Equal("0:30", Text(StartUI, "BestScore"));
         Assert.Equal("N/A", Text(StartUI, "Rank"));

@@ -100,7 +100,7 @@ namespace SnakeColorRun
                     if (data.PlayerScore == null)
                         return;
 
-                    score.bestScore = setting.GetScore(data.PlayerScore.value);
+                    score.bestScore = Math.Max(score.bestScore, setting.GetScore(data.PlayerScore.value));
                     score.currentRank = data.PlayerScore.rank;
                     scores.Save();
                     leaderboardEvent.Invoke();
