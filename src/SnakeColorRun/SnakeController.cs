@@ -195,7 +195,7 @@ namespace SnakeColorRun {
         private SnakeNode CreateNode(string colorTag, SnakeNode parent) {
             // A new node starts on its parent's position and separates once the follow logic runs.
             var initPos = (parent != null) ? parent.transform.position : Vector3.zero;
-            var inst = (GameObject) Instantiate (bodyNodePrefab, initPos, Quaternion.identity, bodyHolder);
+            var inst = Instantiate (bodyNodePrefab, initPos, Quaternion.identity, bodyHolder);
             // Tags the node with the snake physics layer, whatever layer the prefab had.
             inst.layer = SnakeLayer;
 

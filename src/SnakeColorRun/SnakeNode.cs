@@ -49,7 +49,7 @@ namespace SnakeColorRun {
             
             // Destroy with effect
             if (withEffect) {
-                var inst = (GameObject) Instantiate (destroyEffect, transform.position, Quaternion.identity);
+                var inst = Instantiate (destroyEffect, transform.position, Quaternion.identity);
                 var particles = inst.GetComponent<ColorParticles> ();
                 particles.SetColor (colorSprite.color);
             }
