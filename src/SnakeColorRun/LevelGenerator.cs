@@ -36,7 +36,7 @@ namespace SnakeColorRun
         #region Private
         // temporal variables
         private float lastSnakePositionCheck;
-        private float lastSpeedUpTime;
+        private float lastItemDensityUpTime;
         private float lastStateChangeTime;
         private float stateRunningTime;
         private int countDownToBoss;
@@ -69,7 +69,7 @@ namespace SnakeColorRun
 
             // runtime
             itemDensity = config.itemDensity;
-            lastSpeedUpTime = Time.time;
+            lastItemDensityUpTime = Time.time;
             countDownToBoss = config.bossTimePeriod;
 
             // generating
@@ -103,7 +103,7 @@ namespace SnakeColorRun
             // Changing state
             if (Time.time - lastStateChangeTime >= stateRunningTime)
             {
-                GameState? state = null; ;
+                GameState? state = null;
                 switch (currentState)
                 {
                     case GameState.Normal:
@@ -151,11 +151,11 @@ namespace SnakeColorRun
                 lastSnakePositionCheck = currentSnakePosition;
             }
 
-            // check for speed up
-            if (Time.time - lastSpeedUpTime >= config.itemDensityUpPeriod)
+            // check for item density up
+            if (Time.time - lastItemDensityUpTime >= config.itemDensityUpPeriod)
             {
                 itemDensity *= config.itemDensityMultiplier;
-                lastSpeedUpTime = Time.time;
+                lastItemDensityUpTime = Time.time;
                 Debug.LogWarning("LevelGenerator - Level Up");
             }
 
@@ -217,11 +217,10 @@ namespace SnakeColorRun
 
         protected GameObject CreateItem(GameObject prefab, int lane, float distance, float xOffset = 0)
         {
-            var blockGo = Instantiate(prefab,
+            return Instantiate(prefab,
                              BlockCenter(lane, distance, xOffset),
                              Quaternion.identity,
                              itemParent);
-            return blockGo;
         }
 
         protected GameObject CreateItem(ItemType itemType, int lane, float distance, float xOffset = 0)
@@ -239,11 +238,11 @@ namespace SnakeColorRun
 
         protected void ClearBehide(Transform parent)
         {
-            var fat = snake.Tail.transform.position.y;
+            var tailY = snake.Tail.transform.position.y;
             for (var i = 0; i < parent.childCount; i++)
             {
                 var go = parent.GetChild(i).gameObject;
-                if (go.transform.position.y < fat)
+                if (go.transform.position.y < tailY)
                 {
                     Destroy(go);
                 }
@@ -255,8 +254,7 @@ namespace SnakeColorRun
         {
             float x = firstLaneCenterX + lane + xOffset; // x left most of screen not snake
             float y = Mathf.Round(snake.Head.transform.position.y) + cellToSnakeHead; // Round to prevent shadow snake
-            var center = new Vector2(x, y);
-            return center;
+            return new Vector2(x, y);
         }
     }
 }
