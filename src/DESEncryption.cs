@@ -10,7 +10,7 @@ public class DESEncryption : IEncryption
 {
     private const Int32 Iterations = 1000;
 
-    private string media = "ENCRYPTION_PASSPHRASE_PLACEHOLDER";
+    private string passphrase = "ENCRYPTION_PASSPHRASE_PLACEHOLDER";
 
     public string Encrypt(string plainText)
     {
@@ -23,7 +23,7 @@ public class DESEncryption : IEncryption
         // A fresh IV on every call means encrypting the same text twice gives different output.
         cryptoServiceProvider.GenerateIV();
 
-        var rfc2898DeriveBytes = new Rfc2898DeriveBytes(media, cryptoServiceProvider.IV, Iterations);
+        var rfc2898DeriveBytes = new Rfc2898DeriveBytes(passphrase, cryptoServiceProvider.IV, Iterations);
         byte[] key = rfc2898DeriveBytes.GetBytes(8);
 
         using (var memoryStream = new MemoryStream())
@@ -59,7 +59,7 @@ public class DESEncryption : IEncryption
                 // Only the 8-byte prefix is the IV. The rest of the stream is ciphertext.
                 memoryStream.Read(iv, 0, iv.Length);
 
-                var rfc2898DeriveBytes = new Rfc2898DeriveBytes(media, iv, Iterations);
+                var rfc2898DeriveBytes = new Rfc2898DeriveBytes(passphrase, iv, Iterations);
                 byte[] key = rfc2898DeriveBytes.GetBytes(8);
 
                 using (var cryptoStream = new CryptoStream(memoryStream, cryptoServiceProvider.CreateDecryptor(key, iv), CryptoStreamMode.Read))
