@@ -12,8 +12,8 @@ namespace SnakeColorRun {
         public float speed;
         public float diameter;
 
-        private SnakeNode prevNode;			// SnakeNode that follow this node
-        private SnakeNode nextNode;			// SnakeNode that this node follow
+        private SnakeNode prevNode;			// SnakeNode that this node follow
+        private SnakeNode nextNode;			// SnakeNode that follow this node
 
         private SpriteRenderer spriteRenderer;
         private CircleCollider2D circleCollider;
